@@ -53,5 +53,9 @@ namespace QuakeDetector.Model {
             }
         }
 
+        public bool IsEmpty {
+            get { return _items.Count == 0; }
+        }
+
     }
 }
