@@ -15,11 +15,19 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace QuakeDetector.Example {
     public static class Program {
-        public static void Main() {
+        /// <summary>
+        /// The phone's start: it creates the app and opens the start page that the manifest names.
+        /// </summary>
+        public static App Start() {
             var app = new App();
             XElement manifest = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
             string start = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
             app.RootFrame.Navigate(new Uri("/" + start, UriKind.Relative));
+            return app;
+        }
+
+        public static void Main() {
+            App app = Start();
             Show(app.RootFrame);
 
             string line;

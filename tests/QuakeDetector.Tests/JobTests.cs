@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using System.Xml.Linq;
 using Microsoft.Devices.Sensors;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Marketplace;
@@ -19,20 +18,17 @@ using Xunit;
 
 namespace QuakeDetector.Tests {
     /// <summary>
-    /// Each job through App and its frame, started on the manifest's page as the phone starts it. The
+    /// Each job through App and its frame, started as the example starts it for the phone. The
     /// speaker and the store print to the console, which the tests read.
     /// </summary>
     public partial class QuakeDetectorTests : IDisposable {
         private readonly TextWriter standardOutput = Console.Out;
         private readonly StringWriter console = new StringWriter();
         private readonly SettingsProvider settings = new SettingsProvider();
-        private readonly App app = new App();
+        private readonly App app = Example.Program.Start();
 
         public QuakeDetectorTests() {
             Console.SetOut(this.console);
-            XElement manifest = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
-            string start = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
-            this.app.RootFrame.Navigate(new Uri("/" + start, UriKind.Relative));
         }
 
         public void Dispose() {
