@@ -68,7 +68,7 @@ namespace QuakeDetector
             {
                 // Keeps the screen on so monitoring and drawing keep running while the phone sits
                 // untouched.
-                PhoneApplicationService.Current.ApplicationIdleDetectionMode = IdleDetectionMode.Disabled;
+                PhoneApplicationService.Current.UserIdleDetectionMode = IdleDetectionMode.Disabled;
             }
 
             logicProvider = new QuakeDetectorLogic();
@@ -139,6 +139,9 @@ namespace QuakeDetector
             acc.Stop();
             // Unsubscribing keeps the page from getting readings while it is not shown.
             acc.CurrentValueChanged -= acc_CurrentValueChanged;
+
+            // Dispose the sprite batch; OnNavigatedTo creates a new one
+            spriteBatch.Dispose();
 
             // Disable shared graphics device
             SharedGraphicsDeviceManager.Current.GraphicsDevice.SetSharingMode(false);

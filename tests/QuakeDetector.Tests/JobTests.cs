@@ -163,7 +163,7 @@ namespace QuakeDetector.Tests {
 
             var sprites = this.Chart(new Vector3(0, -1, 0), new Vector3(0.25f, -1, 0));
             Assert.Equal(new Rectangle(140, 1, 126, 1), sprites[0].Target);
-            Assert.Equal(IdleDetectionMode.Disabled, PhoneApplicationService.Current.ApplicationIdleDetectionMode);
+            Assert.Equal(IdleDetectionMode.Disabled, PhoneApplicationService.Current.UserIdleDetectionMode);
 
             this.app.RootFrame.GoBack();
             this.Tap("btnSettings");

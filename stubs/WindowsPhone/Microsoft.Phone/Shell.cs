@@ -17,8 +17,6 @@ namespace Microsoft.Phone.Shell {
 
         public IdleDetectionMode UserIdleDetectionMode { get; set; }
 
-        public IdleDetectionMode ApplicationIdleDetectionMode { get; set; }
-
         // Hooked by App.xaml; the stand-in phone has no app lifecycle, so none of them is raised.
 #pragma warning disable CS0067
         public event EventHandler<LaunchingEventArgs> Launching;

@@ -1,5 +1,6 @@
 // Stand-in for XNA's Microsoft.Xna.Framework.Graphics. Nothing is rasterised: the device keeps the last
 // frame (its clear colour and each sprite drawn) for the host to show.
+using System;
 using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.Graphics {
@@ -44,7 +45,7 @@ namespace Microsoft.Xna.Framework.Graphics {
         }
     }
 
-    public class SpriteBatch {
+    public class SpriteBatch : IDisposable {
         private readonly GraphicsDevice device;
 
         public SpriteBatch(GraphicsDevice graphicsDevice) {
@@ -63,6 +64,9 @@ namespace Microsoft.Xna.Framework.Graphics {
         }
 
         public void End() {
+        }
+
+        public void Dispose() {
         }
     }
 }
