@@ -84,24 +84,24 @@ namespace QuakeDetector
             {
                 Vector3 result;
 
-                result = new Vector3((float)(e.SensorReading.Acceleration.X - baseVector.X),
-                                (float)(e.SensorReading.Acceleration.Y - baseVector.Y),
-                                (float)(e.SensorReading.Acceleration.Z - baseVector.Z));
+                result = new Vector3(e.SensorReading.Acceleration.X - baseVector.X,
+                                e.SensorReading.Acceleration.Y - baseVector.Y,
+                                e.SensorReading.Acceleration.Z - baseVector.Z);
 
                 data.Add(result);
                 // Baseline moves halfway to each new reading, so slow tilt fades out while sudden
                 // shaking shows as large deltas.
-                baseVector = new Vector3((float)((baseVector.X + e.SensorReading.Acceleration.X) / 2),
-                                        (float)((baseVector.Y + e.SensorReading.Acceleration.Y) / 2),
-                                        (float)((baseVector.Z + e.SensorReading.Acceleration.Z) / 2));
+                baseVector = new Vector3((baseVector.X + e.SensorReading.Acceleration.X) / 2,
+                                        (baseVector.Y + e.SensorReading.Acceleration.Y) / 2,
+                                        (baseVector.Z + e.SensorReading.Acceleration.Z) / 2);
 
                 logicProvider.Analyse(result);
             }
             else
             {
-                baseVector = new Vector3((float)e.SensorReading.Acceleration.X,
-                                        (float)e.SensorReading.Acceleration.Y,
-                                        (float)e.SensorReading.Acceleration.Z);
+                baseVector = new Vector3(e.SensorReading.Acceleration.X,
+                                        e.SensorReading.Acceleration.Y,
+                                        e.SensorReading.Acceleration.Z);
 
                 baseVectorReaded = true;
             }

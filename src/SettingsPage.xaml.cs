@@ -25,7 +25,7 @@ namespace QuakeDetector {
         /// so the ValueChanged event raised by that copy does not write the value back.
         /// </summary>
         private void SettingsPage_Loaded(object sender, RoutedEventArgs e) {
-            sliderSensitivity.Value = (double)this.settingsProvider.Sensitivity;
+            sliderSensitivity.Value = this.settingsProvider.Sensitivity;
             this.togglePreventScreenLock.IsChecked = this.settingsProvider.PreventScreenAutoLock;
             this.initialized = true;
         }

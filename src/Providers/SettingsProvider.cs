@@ -98,8 +98,7 @@ namespace QuakeDetector.Providers {
             get {
                 int chartMode = GetValueOrDefault<int>("ChartMode", (int)ChartMode.Points);
                 // Any stored value other than Points, including an unknown one, is read as Filled.
-                ChartMode result = (ChartMode)(chartMode == (int)ChartMode.Points ? ChartMode.Points : ChartMode.Filled);
-                return result;
+                return chartMode == (int)ChartMode.Points ? ChartMode.Points : ChartMode.Filled;
             }
             set {
                 SetValue<int>("ChartMode", (int)value);
