@@ -98,7 +98,7 @@ namespace QuakeDetector {
         #endregion
 
         #region XNA initialization
-        public new PhoneApplicationFrame RootFrame { get; private set; }
+        public PhoneApplicationFrame RootFrame { get; private set; }
         public ContentManager Content { get; private set; }
         public GameTimer FrameworkDispatcherTimer { get; private set; }
         public AppServiceProvider Services { get; private set; }

@@ -213,7 +213,7 @@ namespace QuakeDetector
                             Color.Blue);
                     }
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
 
                 }
