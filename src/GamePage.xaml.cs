@@ -182,17 +182,17 @@ namespace QuakeDetector
                     {
                         spriteBatch.Draw(
                             pixel,
-                            new Vector2(280 / 2 + data[i].X * sensitivity, length - i),
+                            new Vector2(140 + data[i].X * sensitivity, length - i),
                             Color.Red);
 
                         spriteBatch.Draw(
                             pixel,
-                            new Vector2(480 / 2 + data[i].Y * sensitivity, length - i),
+                            new Vector2(240 + data[i].Y * sensitivity, length - i),
                             Color.Green);
 
                         spriteBatch.Draw(
                         pixel
-                        , new Vector2(680 / 2 + data[i].Z * sensitivity, length - i),
+                        , new Vector2(340 + data[i].Z * sensitivity, length - i),
                             Color.Blue);
                     }
                     else
