@@ -226,24 +226,24 @@ namespace QuakeDetector
         /// Builds a 1-pixel-minimum bar starting at baseX, to the right for positive and to the
         /// left for negative values, clamped to 480 pixels.
         /// </summary>
-        private Rectangle GetRectangle(int baseX, int baseY, float data, int height)
+        private Rectangle GetRectangle(int baseX, int baseY, float value, int height)
         {
             int result = 0;
 
-            if (data > 0)
+            if (value > 0)
             {
-                data = Math.Min(480, data);
-                result = (int)data + 1;
+                value = Math.Min(480, value);
+                result = (int)value + 1;
 
                 return new Rectangle(baseX, baseY, result, height);
             }
-            else if (data < 0)
+            else if (value < 0)
             {
-                data = Math.Max(-480, data);
-                // Example: data -3.7 truncates to -3, giving x = baseX - 3 and width 4, so the bar
+                value = Math.Max(-480, value);
+                // Example: value -3.7 truncates to -3, giving x = baseX - 3 and width 4, so the bar
                 // still covers baseX.
-                result = 1 - (int)data;
-                return new Rectangle(baseX + (int)data, baseY, result, height);
+                result = 1 - (int)value;
+                return new Rectangle(baseX + (int)value, baseY, result, height);
             }
 
             return new Rectangle(baseX, baseY, 1, height);
